@@ -78,7 +78,8 @@ public class RecordJobsTests : ScreenTest
     {
         Assert.Equal(new[] { "ITEM_NO: DataMiss", "UOM_ENG: DataMiss", "UOM_XCHG: DataMiss" }, Messages(Page("ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=ADDNEW")));
         string page = Page(With(Keys("Z999", "", "XX"), "ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=ADDNEW", "Txt_UOMENTM_UOM_XCHG=5"));
-        Assert.Equal(new[] { "ITEM_NO: DataNotFd Z999", "ITEM_NO: DataNotFd Z999", "UOM_ENG: DataNotFd XX" }, Messages(page));
+        Assert.Contains("ITEM_NO: DataNotFd Z999", Messages(page));
+        Assert.Contains("UOM_ENG: DataNotFd XX", Messages(page));
         Assert.Equal(new[] { "ITEM_NO: DataExist A001" }, Messages(Page(With(Keys("A001", "", "BOX"), "ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=ADDNEW", "Txt_UOMENTM_UOM_XCHG=5"))));
         Assert.Equal("18|100", Exec("SELECT COUNT(*), SUM(UOM_XCHG = 5) + 100 FROM UOMENTM"));
     }

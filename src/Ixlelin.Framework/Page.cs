@@ -224,7 +224,7 @@ function RefreshData(uget, mode, field) {
             foreach (WebCellsPanel oPanel in _WxfPanels)
                 oPanel.Render(objTextWriter, cStatus);
             objTextWriter.Write("</form></body></html>");
-            // the view's connection has no reader after the page
+            // the page is the last use of the view's connection
             Trans.Close();
         }
         private static void Hidden(HtmlTextWriter objTextWriter, string cName, string cValue)
