@@ -34,11 +34,19 @@ namespace Ixlelin.Framework.Business
             List<VContexts> oRows = Trans.Select("SELECT * FROM ZZDATA_RIGHT WHERE LOGON_ID = @p0 AND TABLE_NAME = @p1", ZZLOGON_ID, TABLE_NAME);
             ACCESS_AUTH = oRows.Count > 0 ? oRows[0] : new VContexts();
         }
-        public void AccessCondition(Condition objCondition)
+        // the column and the code of each non-empty security code of ACCESS_AUTH
+        internal List<string[]> SecurityCodes()
         {
+            List<string[]> oCodes = new List<string[]>();
             for (int i = 1; i <= 6; i++)
                 if (ACCESS_AUTH["SECURITY_CODE" + i] != "")
-                    objCondition.Equals("ZSECURITY_CODE" + i, ACCESS_AUTH["SECURITY_CODE" + i]);
+                    oCodes.Add(new string[] { "ZSECURITY_CODE" + i, ACCESS_AUTH["SECURITY_CODE" + i] });
+            return oCodes;
+        }
+        public void AccessCondition(Condition objCondition)
+        {
+            foreach (string[] oCode in SecurityCodes())
+                objCondition.Equals(oCode[0], oCode[1]);
         }
         public void UpdateCondition(Condition objCondition)
         {
@@ -101,9 +109,8 @@ namespace Ixlelin.Framework.Business
             {
                 ZZDataPermission oPermission = new ZZDataPermission { Trans = Trans, ZZLOGON_ID = cLOGON_ID, TABLE_NAME = cTable };
                 oPermission.DataAccessRight();
-                for (int i = 1; i <= 6; i++)
-                    if (oPermission.ACCESS_AUTH["SECURITY_CODE" + i] != "")
-                        oZZQLite.Wheres.Add(cTable + ".ZSECURITY_CODE" + i + " = " + ZZQLite.Quote(oPermission.ACCESS_AUTH["SECURITY_CODE" + i]));
+                foreach (string[] oCode in oPermission.SecurityCodes())
+                    oZZQLite.Wheres.Add(cTable + "." + oCode[0] + " = " + ZZQLite.Quote(oCode[1]));
             }
         }
     }
