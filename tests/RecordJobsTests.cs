@@ -60,6 +60,9 @@ public class RecordJobsTests : ScreenTest
         Assert.Equal("C001", Field(Page("ZZEventArgs=RETRIEVE;LOOKUP", "Txt_Quick_Field=UOMENTM.ITEM_NO", "Txt_Quick_Lookup=c*"), ITEM));
         Assert.Equal("B002", Field(Page("ZZEventArgs=RETRIEVE;LOOKUP", "Txt_Quick_Field=UOMENTM.UOM_ENG", "Txt_Quick_Lookup=G"), ITEM));
         Assert.Equal("", Field(Page("ZZEventArgs=RETRIEVE;LOOKUP", "Txt_Quick_Field=UOMENTM.ITEM_NO", "Txt_Quick_Lookup=PAL"), ITEM));
+        page = Page("ZZEventArgs=RETRIEVE;LOOKUP", "Txt_Quick_Lookup=C001");
+        page = Page("ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZPanel.UID02126A.lookup=C001", "ZZPanel.UID02126A.column=" + Field(page, "ZZPanel.UID02126A.column"));
+        Assert.Equal(15, GridRows(page).Length);
     }
 
     [Fact]
@@ -81,6 +84,8 @@ public class RecordJobsTests : ScreenTest
         Assert.Contains("ITEM_NO: DataNotFd Z999", Messages(page));
         Assert.Contains("UOM_ENG: DataNotFd XX", Messages(page));
         Assert.Equal(new[] { "ITEM_NO: DataExist A001" }, Messages(Page(With(Keys("A001", "", "BOX"), "ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=ADDNEW", "Txt_UOMENTM_UOM_XCHG=5"))));
+        Exec("CREATE TABLE T AS SELECT * FROM UOMENTM; DROP TABLE UOMENTM; ALTER TABLE T RENAME TO UOMENTM");
+        Assert.StartsWith("UID02126A: SystemError", Messages(Page(With(Keys("B002", "", "BOX"), "ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=ADDNEW", "Txt_UOMENTM_UOM_XCHG=5")))[0]);
         Assert.Equal("18|100", Exec("SELECT COUNT(*), SUM(UOM_XCHG = 5) + 100 FROM UOMENTM"));
     }
 
@@ -103,6 +108,10 @@ public class RecordJobsTests : ScreenTest
         page = Page(With(Keys("A002", "PCS", "BOX"), "ZZEventArgs=DELETE", "ZZEventStatus=VIEW"));
         Assert.Equal("0", Exec("SELECT COUNT(*) FROM UOMENTM WHERE ITEM_NO = 'A002' AND UOM_ENG = 'BOX'"));
         Assert.Equal("A003", Field(page, ITEM));
+
+        Exec("ALTER TABLE UOMENTM RENAME COLUMN UOM_ENG TO uom_eng");
+        Page(With(Keys("A001", "PCS", "BOX"), "ZZEventArgs=SAVE", "ZZVIEW_STATUS_CODE=UPDATE", "Txt_UOMENTM_UOM_XCHG=50"));
+        Assert.Equal("50;1000", Exec("SELECT UOM_XCHG FROM UOMENTM WHERE ITEM_NO = 'A001' AND UOM_ENG IN ('BOX', 'CTN') ORDER BY UOM_ENG"));
     }
 
     [Fact]

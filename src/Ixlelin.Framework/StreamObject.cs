@@ -157,9 +157,9 @@ namespace Dot.StreamObject
             try { return oTrans.Select(cSql, oValues); }
             finally { oTrans.Close(); }
         }
-        internal List<string> KeyColumns(string cTable)
+        internal HashSet<string> KeyColumns(string cTable)
         {
-            List<string> oKeys = new List<string>();
+            HashSet<string> oKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (VContexts oRow in Select("SELECT name FROM pragma_table_info(@p0) WHERE pk > 0 ORDER BY pk", cTable))
                 oKeys.Add(oRow["name"]);
             return oKeys;
@@ -233,9 +233,11 @@ namespace Dot.StreamObject
                 oMapping.Key.SetValue(objEntity, oMapping.Key.GetValue(oFound, null), null);
             objEntity.Verified = true;
         }
-        private List<string> KeyCondition(EntityObject objEntity, List<KeyValuePair<PropertyInfo, AttributeMapping>> oMappings, string cTable, Condition oCondition)
+        private HashSet<string> KeyCondition(EntityObject objEntity, List<KeyValuePair<PropertyInfo, AttributeMapping>> oMappings, string cTable, Condition oCondition)
         {
-            List<string> oKeys = KeyColumns(cTable);
+            HashSet<string> oKeys = KeyColumns(cTable);
+            if (!oMappings.Exists(m => oKeys.Contains(m.Value.ColumnName)))
+                throw new InvalidOperationException(cTable + " has no primary key that its entity maps");
             foreach (KeyValuePair<PropertyInfo, AttributeMapping> oMapping in oMappings)
                 if (oKeys.Contains(oMapping.Value.ColumnName))
                     oCondition.Equals(oMapping.Value.ColumnName, Convert.ToString(oMapping.Key.GetValue(objEntity, null), CultureInfo.InvariantCulture));
@@ -252,7 +254,7 @@ namespace Dot.StreamObject
             if (objEntity.Verified)
             {
                 Condition oCondition = new Condition();
-                List<string> oKeys = KeyCondition(objEntity, oMappings, cTable, oCondition);
+                HashSet<string> oKeys = KeyCondition(objEntity, oMappings, cTable, oCondition);
                 foreach (KeyValuePair<PropertyInfo, AttributeMapping> oMapping in oMappings)
                 {
                     if (oKeys.Contains(oMapping.Value.ColumnName)) continue;

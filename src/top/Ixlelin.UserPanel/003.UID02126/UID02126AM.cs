@@ -499,6 +499,7 @@ namespace Ixlelin.UserPanel {
 			objCondition.Equals("ITEM_NO", _Entity.ITEM_NO);
 			objCondition.Equals("UOM_CODE", _Entity.UOM_CODE);
 			objCondition.Equals("UOM_ENG", _Entity.UOM_ENG);
+			this._DataPermission.TABLE_NAME = "UOMENTM";
 			this._DataPermission.UpdateCondition (objCondition);
 			EntityObject oEntityObject = Trans.RetrieveEntity(objRetrieveEntity);
 			if (oEntityObject != null) {

@@ -60,7 +60,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02126AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "ITEM_NO";
                     _UID02126AV.ZZPanels["UID02126A", "lookup"] = _UID02126AV.ZZLookup;
-                    _UID02126AV.ZZPanels["UID02126A", "column"] = _UID02126AV.ZZLookup;
+                    _UID02126AV.ZZPanels["UID02126A", "column"] = _UID02126AV.ZZWebOption;
                 }
             }
             else if (cDefined_Code == "PICKUP")
@@ -233,6 +233,7 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception exz)
             {
+                _UID02126AV.Exceptions.Add(new LogisticException("UID02126A", "SystemError", exz.Message));
                 ZZTrace.Error(ZFILE_NAME, exz);
                 try
                 {
