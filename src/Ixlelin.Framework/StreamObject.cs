@@ -160,7 +160,7 @@ namespace Dot.StreamObject
         internal HashSet<string> KeyColumns(string cTable)
         {
             HashSet<string> oKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            foreach (VContexts oRow in Select("SELECT name FROM pragma_table_info(@p0) WHERE pk > 0 ORDER BY pk", cTable))
+            foreach (VContexts oRow in Select("SELECT name FROM pragma_table_info(@p0) WHERE pk > 0", cTable))
                 oKeys.Add(oRow["name"]);
             return oKeys;
         }
