@@ -164,11 +164,6 @@ namespace Ixlelin.Framework.Business
         }
     }
 
-    public class ZZHDKeyLib
-    {
-        public StreamContext Trans;
-    }
-
     // the rows of a query: its declared columns, then a VContexts a row with its PK_DATA
     public class Wxf
     {

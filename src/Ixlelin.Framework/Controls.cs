@@ -363,10 +363,4 @@ namespace Ixlelin.Framework.UI
             Depends = Trans.Select("SELECT OBJECT_NAME, DEPEND_NAME FROM ZZDEPEND WHERE UID_CODE = @p0", UID_CODE);
         }
     }
-
-    public class XOption
-    {
-        public string UID_CODE = "";
-        public StreamContext Trans;
-    }
 }

@@ -412,8 +412,6 @@ namespace Ixlelin.UserPanel {
 			if (_Entity.Exceptions.Count > 0) 
 				return _Entity;
 			UOMENTMEntity _UOMENTM = new UOMENTMEntity ();
-			ZZHDKeyLib _ZZHDKeyLib = new ZZHDKeyLib ();
-			_ZZHDKeyLib.Trans = Trans;
 			_UOMENTM.ITEM_NO = _Entity.ITEM_NO;
 			_UOMENTM.UOM_CODE = _Entity.UOM_CODE;
 			_UOMENTM.UOM_ENG = _Entity.UOM_ENG;

@@ -17,10 +17,7 @@ namespace Ixlelin.UserPanel
 
         private XEventArgs _XEventArgs = new XEventArgs();
         private UID02126AM _UID02126AM = new UID02126AM();
-        private WebLookup objWebLookup = new WebLookup();
-        private WebOption objWebOption = new WebOption();
         private WebCellsPanel oWebWxfPanel = new WebCellsPanel();
-        private ZZCaptions _Captions = new ZZCaptions();
         private UID02126AV _UID02126AV = new UID02126AV();
 
         public UID02126AUI()
@@ -45,7 +42,6 @@ namespace Ixlelin.UserPanel
                     }
                     else
                     {
-                        objPanelName = "";
                         objPanelName = objPanelName + ";UOMENTM.ITEM_NO";
                         objPanelName = objPanelName + ";UOMENTM.UOM_CODE";
                         objPanelName = objPanelName + ";UOMENTM.UOM_ENG";
@@ -254,7 +250,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02126AV.OnInit(objHttpContext);
             DbName = _UID02126AV.DbName;
-            DbName = _UID02126AV.DbName;
             ZZEventArgs = _UID02126AV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02126AV.ZZVIEW_STATUS_CODE;
             _UID02126AM.ZZLOGON_ID = _UID02126AV.ZZLOGON_ID;
@@ -336,7 +331,7 @@ namespace Ixlelin.UserPanel
                 _UOM_ENG = value;
             }
         }
-        private decimal _UOM_XCHG = 000000000;
+        private decimal _UOM_XCHG = 0;
         [AttributeMapping(TableName = "UOMENTM", ColumnName = "UOM_XCHG")]
         public decimal UOM_XCHG
         {
@@ -420,8 +415,7 @@ namespace Ixlelin.UserPanel
         {
             get
             {
-                String rPkData = ZZGeneral.Base64Encoder("ITEM_NO=" + _ITEM_NO) + "|" + ZZGeneral.Base64Encoder("UOM_CODE=" + _UOM_CODE) + "|" + ZZGeneral.Base64Encoder("UOM_ENG=" + _UOM_ENG);
-                return rPkData;
+                return ZZGeneral.Base64Encoder("ITEM_NO=" + _ITEM_NO) + "|" + ZZGeneral.Base64Encoder("UOM_CODE=" + _UOM_CODE) + "|" + ZZGeneral.Base64Encoder("UOM_ENG=" + _UOM_ENG);
             }
         }
 

@@ -22,7 +22,6 @@ namespace Ixlelin.UserPanel
 		private XForm oXForm;
         private StreamContext Trans;
 		private WebPanels objWebPanels =  new WebPanels();
-		private XEventArgs objXEventArgs = new XEventArgs();
 		public List<LogisticException> Exceptions = new List<LogisticException>();	
 		private ZZDocsPermission _DocsPermission = new ZZDocsPermission();
 		private XStatus _STATUS_DATA = new XStatus();
@@ -189,9 +188,6 @@ namespace Ixlelin.UserPanel
 			_WebLookup.DbName = DbName;
 			_WebLookup.XWebOption = _WebOption;
 			oWindow.AddLookUp(_WebLookup);
-			XOption objXOption = new XOption();
-			objXOption.UID_CODE = UID_CODE;
-			objXOption.Trans = Trans;
 			XDepend objXDepend  = new XDepend();
 			objXDepend.UID_CODE = UID_CODE;
 			objXDepend.Trans = Trans;      
@@ -407,7 +403,6 @@ namespace Ixlelin.UserPanel
 			objUOMENTM_XUID_CODE.Caption = _Captions.Caption(UID_CODE,"lbl_XUID_CODE");
 			objUOMENTM_XUID_CODE.Text = "UID02126A";
 			oXForm.AuthObject(objUOMENTM_XUID_CODE);
-			_Captions.Caption(UID_CODE,"lbl_XUID_CODE");
 			objXDepend.Process();
 			oXForm.AddXDepend(objXDepend.Depends);
 			oWindow.AddWebForm(oXForm);
