@@ -28,7 +28,7 @@ namespace Ixlelin.UserPanel
         {
             _XEventArgs.UDEF_CODE = cDefined_Code;
             UID02126AE oEntity = _UID02126AV.Entity;
-            string objPanelName = "";
+            string oLOOKUP_COLUMN_NAME = "";
             if (cDefined_Code == "LOOKUP")
             {
                 if (_UID02126AV.ZZWebOption != "")
@@ -42,11 +42,11 @@ namespace Ixlelin.UserPanel
                     }
                     else
                     {
-                        objPanelName = objPanelName + ";UOMENTM.ITEM_NO";
-                        objPanelName = objPanelName + ";UOMENTM.UOM_CODE";
-                        objPanelName = objPanelName + ";UOMENTM.UOM_ENG";
+                        oLOOKUP_COLUMN_NAME = oLOOKUP_COLUMN_NAME + ";UOMENTM.ITEM_NO";
+                        oLOOKUP_COLUMN_NAME = oLOOKUP_COLUMN_NAME + ";UOMENTM.UOM_CODE";
+                        oLOOKUP_COLUMN_NAME = oLOOKUP_COLUMN_NAME + ";UOMENTM.UOM_ENG";
                         _XEventArgs.Data["LOOKUP_DATA"] = _UID02126AV.ZZLookup;
-                        _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = objPanelName;
+                        _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = oLOOKUP_COLUMN_NAME;
                         _UID02126AV.ZZPanels["UID02126A", "lookup"] = _UID02126AV.ZZLookup;
                         _UID02126AV.ZZPanels["UID02126A", "column"] = "ZZLOOKUP_ANY_COLUMN";
                     }

@@ -470,15 +470,15 @@ namespace Ixlelin.UserPanel
 			_WebCellsPanel.Pointer_Value    = _UID02126AEntity.PK_DATA;
 			if(_WebCellsPanel.USQL_CODE != ""){
 				if (_WebOption.Text != "" && _WebLookup.Text != ""){
-				  String AX = "";
-				  AX+=";UOMENTM.ITEM_NO";
-				  AX+=";UOMENTM.UOM_CODE";
-				  AX+=";UOMENTM.UOM_ENG";
+				  String oLOOKUP_COLUMN_NAME = "";
+				  oLOOKUP_COLUMN_NAME+=";UOMENTM.ITEM_NO";
+				  oLOOKUP_COLUMN_NAME+=";UOMENTM.UOM_CODE";
+				  oLOOKUP_COLUMN_NAME+=";UOMENTM.UOM_ENG";
 				  ZZTrace.Error(ZFILE_NAME,"lookup_xxxxxx" + _WebOption.Text);
 				  if(_WebOption.Text.IndexOf(";") >= 0){
 					  _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",_WebOption.Text,_WebLookup.Text);
 				  }else if(_WebOption.Text == "ZZLOOKUP_ANY_COLUMN"){
-					  _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",AX,_WebLookup.Text);
+					  _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",oLOOKUP_COLUMN_NAME,_WebLookup.Text);
 				  } else {
 					  _WebCellsPanel.AddXWhereClause("",_WebOption.Text,_WebLookup.Text);
 				  }
