@@ -231,7 +231,6 @@ namespace Ixlelin.UserPanel {
 			}
 			oWxf.XDeclareFinal ();
 			string oPK_DATA;
-			AttributeMapping _AttributeMapping;
 			ZZCOLUMN _ZZCOLUMN = new ZZCOLUMN();
 			_ZZCOLUMN.Trans = Trans;
 			for (; !_QueryRows.EOF; _QueryRows.MoveNext()) {
@@ -239,14 +238,13 @@ namespace Ixlelin.UserPanel {
 				oWxf.AddNew ();
 				int oColumn = 0;
 				foreach (AttributeMapping oAttributeMapping in Results.AttributeMappings) {
-					_AttributeMapping = oAttributeMapping;
 					var oValue = _QueryRows [oColumn];
-					oWxf [_AttributeMapping.Name] = oValue;
-					_ZZCOLUMN.getDefault (_AttributeMapping.TableName, _AttributeMapping.ColumnName);
+					oWxf [oAttributeMapping.Name] = oValue;
+					_ZZCOLUMN.getDefault (oAttributeMapping.TableName, oAttributeMapping.ColumnName);
 					if (_ZZCOLUMN.PK_COLUMN_BIT) {
 						if (oPK_DATA != "")
 							oPK_DATA += "|";
-						oPK_DATA += ZZGeneral.Base64Encoder (_AttributeMapping.ColumnName + "=" + oValue);
+						oPK_DATA += ZZGeneral.Base64Encoder (oAttributeMapping.ColumnName + "=" + oValue);
 					}
 					oColumn += 1;
 				}
